@@ -1,0 +1,31 @@
+using System;
+using System.Runtime.InteropServices;
+namespace GLib.Internal 
+{
+	public  class TranslateFuncAsyncHandler
+	{
+		
+		private GLib.TranslateFunc managedCallback;
+		private GCHandle gch;
+		#pragma warning disable CS1591
+		public GLib.Internal.TranslateFunc NativeCallback;
+		#pragma warning restore CS1591
+		public TranslateFuncAsyncHandler(GLib.TranslateFunc managed)
+		{
+			this.managedCallback = managed;
+			gch = GCHandle.Alloc (this);
+			NativeCallback = delegate(GLib.Internal.NonNullableUtf8StringHandle str, IntPtr data) {
+				try {
+					string str_conv = str.ConvertToString();
+					var __result = managedCallback (str_conv, data);
+					this.gch.Free ();
+					return __result.GetHandle ();
+				}catch(Exception e) {
+					GLib.Internal.UnhandledException.Raise(e);
+					throw;
+				} 
+			}
+			;
+		}
+	}
+}

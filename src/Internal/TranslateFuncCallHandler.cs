@@ -1,0 +1,26 @@
+using System;
+namespace GLib.Internal 
+{
+	public  class TranslateFuncCallHandler
+	{
+		
+		private GLib.TranslateFunc managedCallback;
+		#pragma warning disable CS1591
+		public GLib.Internal.TranslateFunc NativeCallback;
+		#pragma warning restore CS1591
+		public TranslateFuncCallHandler(GLib.TranslateFunc managed)
+		{
+			this.managedCallback = managed;
+			NativeCallback = delegate(GLib.Internal.NonNullableUtf8StringHandle str, IntPtr data) {
+				try {
+					string str_conv = str.ConvertToString();
+					return managedCallback (str_conv, data).GetHandle ();
+				} catch (Exception e) {
+					GLib.Internal.UnhandledException.Raise(e);
+					throw;
+				}
+			}
+			;
+		}
+	}
+}

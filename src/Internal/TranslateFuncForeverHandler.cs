@@ -1,0 +1,29 @@
+using System;
+using System.Runtime.InteropServices;
+namespace GLib.Internal 
+{
+	public  class TranslateFuncForeverHandler
+	{
+		
+		private GLib.TranslateFunc managedCallback;
+		private GCHandle gch;
+		#pragma warning disable CS1591
+		public GLib.Internal.TranslateFunc NativeCallback;
+		#pragma warning restore CS1591
+		public TranslateFuncForeverHandler(GLib.TranslateFunc managed)
+		{
+			this.managedCallback = managed;
+			gch = GCHandle.Alloc (this);
+			NativeCallback = delegate(GLib.Internal.NonNullableUtf8StringHandle str, IntPtr data) {
+				try {
+					string str_conv = str.ConvertToString();
+					return managedCallback (str_conv, data).GetHandle ();
+				} catch (Exception e) {
+					GLib.Internal.UnhandledException.Raise(e);
+					throw;
+				}
+			}
+			;
+		}
+	}
+}

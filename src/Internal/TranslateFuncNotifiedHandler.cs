@@ -1,0 +1,40 @@
+using System;
+using System.Runtime.InteropServices;
+namespace GLib.Internal 
+{
+	public  class TranslateFuncNotifiedHandler
+	{
+		
+		private GLib.TranslateFunc managedCallback;
+		private GCHandle gch;
+		#pragma warning disable CS1591
+		public GLib.Internal.TranslateFunc NativeCallback;
+		public GLib.Internal.DestroyNotify DestroyNotify;
+		#pragma warning restore CS1591
+		public TranslateFuncNotifiedHandler(GLib.TranslateFunc managed)
+		{
+			DestroyNotify = DestroyCallback;
+			this.managedCallback = managed;
+			if (managedCallback == null) {
+				NativeCallback = null;
+				DestroyNotify = null;
+				return;
+			}
+			gch = GCHandle.Alloc (this);
+			NativeCallback = delegate(GLib.Internal.NonNullableUtf8StringHandle str, IntPtr data) {
+				try {
+					string str_conv = str.ConvertToString();
+					return managedCallback (str_conv, data).GetHandle ();
+				}catch(Exception e) {
+					GLib.Internal.UnhandledException.Raise(e);
+					throw;
+				} 
+			}
+			;
+		}
+		private void DestroyCallback (IntPtr userData)
+		{
+			gch.Free ();
+		}
+	}
+}
