@@ -1,0 +1,24 @@
+using System;
+using System.Runtime.InteropServices;
+using GLib.Internal;
+
+namespace GLib;
+
+/// <summary>
+/// A GError turned into an exception: its message, domain and code are read, then the GError
+/// is freed.
+/// </summary>
+public sealed class GException : Exception
+{
+	public Quark Domain { get; }
+	public int Code { get; }
+
+	public GException(ErrorOwnedHandle error)
+		: base(Marshal.PtrToStringUTF8(Marshal.PtrToStructure<ErrorData>(error.DangerousGetHandle()).Message))
+	{
+		var data = Marshal.PtrToStructure<ErrorData>(error.DangerousGetHandle());
+		Domain = data.Domain;
+		Code = data.Code;
+		error.Dispose();
+	}
+}

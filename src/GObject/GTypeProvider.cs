@@ -1,0 +1,6 @@
+namespace GObject;
+
+public interface GTypeProvider
+{
+	static abstract Type GetGType();
+}
