@@ -1063,11 +1063,10 @@ public sealed class KeyFile : BoxedRecord, GObject.GTypeProvider, GObject.Instan
 	{
 		using var groupName_native = GLib.Internal.NonNullableUtf8StringOwnedHandle.Create(groupName);
 		using var key_native = GLib.Internal.NonNullableUtf8StringOwnedHandle.Create(key);
-		// The span is passed by reference to its first element together with its count. An empty
-		// span gives length 0, and the native side then writes an empty list. The span must stay
-		// fixed in place for the duration of the call, which a ref argument during a synchronous
-		// call ensures.
-		GLib.Internal.KeyFile.SetBooleanList(Handle, groupName_native, key_native, ref MemoryMarshal.GetReference(list), (nuint) list.Length);
+		// GLib reads an array of gboolean, four bytes per value, so each bool is widened to an int
+		// first; the array is passed by reference to its first element together with its count.
+		// An empty span gives length 0, and the native side then writes an empty list.
+		GLib.Internal.KeyFile.SetBooleanList(Handle, groupName_native, key_native, ref MemoryMarshal.GetArrayDataReference(Array.ConvertAll(list.ToArray(), b => b ? 1 : 0)), (nuint) list.Length);
 	}
 
 	/// <summary>
