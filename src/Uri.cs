@@ -1176,9 +1176,9 @@ namespace GLib
         [Version("2.66")]
         public void Unref()
         {
-            // Drops a native reference held by this handle. Disposing the handle afterwards acts
-            // on the same native object.
-            Internal.Uri.Unref(Handle);
+            // Drops a native reference of its own (the unowned copy), so Handle keeps the one it
+            // owns and its later Dispose stays a separate release.
+            Internal.Uri.Unref(Handle.UnownedCopy());
         }
 
         /// <summary>

@@ -19,6 +19,8 @@ namespace GLib
         /// </summary>
         public GLib.Internal.UriParamsIterOwnedHandle Handle { get; }
 
+        private GLib.Internal.NonNullableUtf8StringOwnedHandle paramsCopy;
+
         /// <summary>
         /// Initializes a <see cref="UriParamsIter"/> object for the specified handle
         /// without increasing its reference count (NOT yet supported), or
@@ -69,9 +71,10 @@ namespace GLib
             var __mem1 = GLib.Internal.NonNullableUtf8StringOwnedHandle.Create(@params);
             var __mem2 = GLib.Internal.NonNullableUtf8StringOwnedHandle.Create(separators);
             // Init resets the iterator to the start of params. length -1 means up to the nul
-            // terminator, and separators is a set of bytes.
+            // terminator, and separators is a set of bytes. The iterator keeps pointers into the
+            // native copy of params, so that copy lives as long as this wrapper.
             Internal.UriParamsIter.Init(Handle, __mem1, length, __mem2, flags);
-            __mem1.Dispose();
+            paramsCopy = __mem1;
             __mem2.Dispose();
         }
 
