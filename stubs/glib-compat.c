@@ -4,14 +4,13 @@
  * its output as libGLib.so and libGObject.so, which the bindings' loader prefers; every other
  * entry point resolves through them to the real GLib they link. With GLib 2.86 it is not needed.
  */
-#include <stddef.h>
-#include <string.h>
-
-typedef size_t gsize;
+typedef unsigned long gsize;
 typedef gsize GType;
 typedef int gboolean;
 typedef struct { char *str; gsize len; gsize allocated_len; } GString;
 typedef struct _GStrvBuilder GStrvBuilder;
+typedef struct _GThread GThread;
+typedef unsigned long pthread_t;
 typedef void *(*GBoxedCopyFunc) (void *boxed);
 typedef void (*GBoxedFreeFunc) (void *boxed);
 
@@ -19,6 +18,10 @@ GString *g_string_new_len (const char *init, long len);
 GString *g_string_sized_new (gsize dfl_size);
 char *g_string_free (GString *string, gboolean free_segment);
 void g_free (void *mem);
+gsize strlen (const char *s);
+GThread *g_thread_self (void);
+pthread_t pthread_self (void);
+int pthread_getname_np (pthread_t thread, char *name, gsize len);
 void g_strv_builder_add (GStrvBuilder *builder, const char *value);
 char **g_strv_builder_end (GStrvBuilder *builder);
 GStrvBuilder *g_strv_builder_ref (GStrvBuilder *builder);
@@ -39,7 +42,7 @@ g_string_new_take (char *init)
 {
   GString *string = g_string_sized_new (0);
 
-  if (init == NULL)
+  if (init == 0)
     return string;
   g_free (string->str);
   string->str = init;
@@ -86,4 +89,16 @@ g_strv_builder_get_type (void)
                                          (GBoxedCopyFunc) g_strv_builder_ref,
                                          (GBoxedFreeFunc) g_strv_builder_unref);
   return type;
+}
+
+/* 2.84: 2.74 keeps no name in its thread record, so this answers the name that the system holds
+   for the thread, when that thread is the caller; for any other thread it answers NULL. */
+const char *
+g_thread_get_name (GThread *thread)
+{
+  static __thread char name[16];
+
+  if (thread != g_thread_self () || pthread_getname_np (pthread_self (), name, sizeof name) != 0)
+    return 0;
+  return name;
 }

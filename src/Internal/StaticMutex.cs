@@ -246,3 +246,14 @@ public class StaticMutexArrayOwnedHandle : StaticMutexArrayHandle
 		return true;
 	}
 }
+
+/// <summary>
+/// GStaticMutex: a GMutex pointer, then a pthread_mutex_t kept for ABI compatibility (40 bytes on
+/// x86_64, 48 on aarch64; room is made for the larger).
+/// </summary>
+[StructLayout(LayoutKind.Sequential)]
+public unsafe struct StaticMutexData
+{
+	public nint Mutex;
+	public fixed byte Unused[48];
+}

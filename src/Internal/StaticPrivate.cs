@@ -224,3 +224,12 @@ public class StaticPrivateArrayOwnedHandle : StaticPrivateArrayHandle
 		return true;
 	}
 }
+
+/// <summary>
+/// GStaticPrivate: the index of its slot.
+/// </summary>
+[StructLayout(LayoutKind.Sequential)]
+public struct StaticPrivateData
+{
+	public uint Index;
+}

@@ -157,3 +157,14 @@ public abstract class StaticRecMutexArrayHandle : SafeHandle
 	{
 	}
 }
+
+/// <summary>
+/// GStaticRecMutex: a GStaticMutex, the depth, then a pthread_t kept for ABI compatibility.
+/// </summary>
+[StructLayout(LayoutKind.Sequential)]
+public struct StaticRecMutexData
+{
+	public StaticMutexData Mutex;
+	public uint Depth;
+	public nint Unused;
+}
