@@ -18,6 +18,7 @@ public sealed class TestCase
     public void Free()
     {
         Internal.TestCase.Free(Handle);
+        Handle.SetHandleAsInvalid();
     }
 
     /// <summary>

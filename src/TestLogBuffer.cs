@@ -27,6 +27,8 @@ public sealed class TestLogBuffer
     public void Free()
     {
         Internal.TestLogBuffer.Free(Handle);
+        // GLib freed the record: the handle must not free it again.
+        Handle.SetHandleAsInvalid();
     }
 
     public TestLogMsg Pop()

@@ -33,12 +33,13 @@ public sealed class TestLogMsg
     }
 
     /// <summary>
-    /// Only the first string is read; the getter stops at the first zero byte.
+    /// The native field is a NULL-terminated array of strings: only the first is read, and the
+    /// setter stores a new array holding value alone, which g_test_log_msg_free frees.
     /// </summary>
     public string Strings
     {
-        get => Marshal.PtrToStringUTF8(Handle.GetStrings());
-        set => Handle.SetStrings(StringHelper.StringToPtrUtf8(value));
+        get => Marshal.PtrToStringUTF8(Handle.GetStrings() == 0 ? 0 : Marshal.ReadIntPtr(Handle.GetStrings()));
+        set => Handle.SetStrings(StringHelper.StringArrayToPtrUtf8(new[] { value }));
     }
 
     public uint NNums
@@ -59,6 +60,8 @@ public sealed class TestLogMsg
     public void Free()
     {
         Internal.TestLogMsg.Free(Handle);
+        // GLib freed the record: the handle must not free it again.
+        Handle.SetHandleAsInvalid();
     }
 
     public bool Equals(TestLogMsg other)

@@ -15,24 +15,28 @@ public sealed class TestSuite
     }
 
     /// <summary>
-    /// Passes the case's handle to the native suite.
+    /// Passes the case's handle to the native suite, which takes the case over and frees it with
+    /// itself.
     /// </summary>
     [Version("2.16")]
     public void Add(TestCase testCase)
     {
         Internal.TestSuite.Add(Handle, testCase.Handle);
+        testCase.Handle.SetHandleAsInvalid();
     }
 
     [Version("2.16")]
     public void AddSuite(TestSuite nestedsuite)
     {
         Internal.TestSuite.AddSuite(Handle, nestedsuite.Handle);
+        nestedsuite.Handle.SetHandleAsInvalid();
     }
 
     [Version("2.70")]
     public void Free()
     {
         Internal.TestSuite.Free(Handle);
+        Handle.SetHandleAsInvalid();
     }
 
     public bool Equals(TestSuite other)

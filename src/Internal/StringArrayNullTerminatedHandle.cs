@@ -14,17 +14,6 @@ public abstract class StringArrayNullTerminatedHandle : SafeHandle
 	{
 	}
 
-	protected static unsafe nint Allocate(string[]? strings)
-	{
-		if (strings is null)
-			return nint.Zero;
-		var array = (nint*)GLib.Functions.MallocN((nuint)strings.Length + 1, (nuint)sizeof(nint));
-		for (int i = 0; i < strings.Length; i++)
-			array[i] = StringHelper.StringToPtrUtf8(strings[i]);
-		array[strings.Length] = nint.Zero;
-		return (nint)array;
-	}
-
 	public unsafe string[]? ConvertToStringArray()
 	{
 		if (IsInvalid)
@@ -58,7 +47,7 @@ public class Utf8StringArrayNullTerminatedOwnedHandle : StringArrayNullTerminate
 	public static Utf8StringArrayNullTerminatedOwnedHandle Create(string[]? strings)
 	{
 		var result = new Utf8StringArrayNullTerminatedOwnedHandle();
-		result.SetHandle(Allocate(strings));
+		result.SetHandle(StringHelper.StringArrayToPtrUtf8(strings));
 		return result;
 	}
 }
@@ -75,7 +64,7 @@ public class PlatformStringArrayNullTerminatedOwnedHandle : StringArrayNullTermi
 	public static PlatformStringArrayNullTerminatedOwnedHandle Create(string[]? strings)
 	{
 		var result = new PlatformStringArrayNullTerminatedOwnedHandle();
-		result.SetHandle(Allocate(strings));
+		result.SetHandle(StringHelper.StringArrayToPtrUtf8(strings));
 		return result;
 	}
 }

@@ -19,4 +19,19 @@ public static class StringHelper
 		((byte*)ptr)[bytes.Length] = 0;
 		return ptr;
 	}
+
+	/// <summary>
+	/// A NULL-terminated array of such copies (a strv) for GLib to keep or free with g_strfreev;
+	/// zero for null.
+	/// </summary>
+	public static unsafe nint StringArrayToPtrUtf8(string[]? strings)
+	{
+		if (strings is null)
+			return nint.Zero;
+		var array = (nint*)GLib.Functions.MallocN((nuint)strings.Length + 1, (nuint)sizeof(nint));
+		for (int i = 0; i < strings.Length; i++)
+			array[i] = StringToPtrUtf8(strings[i]);
+		array[strings.Length] = nint.Zero;
+		return (nint)array;
+	}
 }

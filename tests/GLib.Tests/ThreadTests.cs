@@ -17,8 +17,9 @@ public class ThreadTests
     [DllImport("libglib-2.0.so.0")]
     static extern nint g_thread_create_full(ThreadFunc func, nint data, ulong stackSize, bool joinable, bool bound, ThreadPriority priority, nint error);
 
-    static readonly ThreadFunc Worker = data => { Gate.Wait(); return data + 1; };
+    static readonly ThreadFunc Worker = data => { Started.Release(); Gate.Wait(); return data + 1; };
     static readonly ManualResetEventSlim Gate = new();
+    static readonly SemaphoreSlim Started = new(0);
     static readonly DestroyNotify Notify = data => Notified = data;
     static nint Notified;
 
@@ -45,6 +46,8 @@ public class ThreadTests
         Gate.Reset();
         var listed = g_thread_create_full(Worker, 10, 0, true, false, ThreadPriority.Normal, 0);
         var started = new GLib.Thread(new ThreadOwnedHandle(g_thread_new("worker", Worker, 41)));
+        Started.Wait();
+        Started.Wait();
         var seen = false;
         GLib.Thread.Foreach(thread => seen |= thread == listed);
         Assert.True(seen);
