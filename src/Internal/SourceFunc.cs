@@ -3,6 +3,9 @@ using System.Runtime.InteropServices;
 
 namespace GLib.Internal;
 
+[UnmanagedFunctionPointer(CallingConvention.Cdecl)]
+public delegate void SourceOnceFunc(nint userData);
+
 /// <summary>
 /// Pins itself with a GCHandle so the delegate stays alive until native code calls it. The first
 /// normal return frees the handle.

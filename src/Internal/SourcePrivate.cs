@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.InteropServices;
 
 namespace GLib.Internal;
 
@@ -8,6 +9,16 @@ namespace GLib.Internal;
 public class SourcePrivate
 {
 
+}
+
+public abstract class SourcePrivateHandle : SafeHandle
+{
+	public sealed override bool IsInvalid
+		=> handle == nint.Zero;
+
+	protected SourcePrivateHandle(bool ownsHandle): base(nint.Zero, ownsHandle)
+	{
+	}
 }
 
 public class SourcePrivateUnownedHandle : SourcePrivateHandle

@@ -3,6 +3,9 @@ using System.Runtime.InteropServices;
 
 namespace GLib.Internal;
 
+[UnmanagedFunctionPointer(CallingConvention.Cdecl)]
+public delegate void SpawnChildSetupFunc(nint data);
+
 /// <summary>
 /// The GCHandle keeps this handler alive until the first call that returns normally. After that the
 /// handle is freed.

@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.InteropServices;
 
 namespace GLib.Internal;
 
@@ -8,6 +9,16 @@ namespace GLib.Internal;
 public class StatBuf
 {
 
+}
+
+public abstract class StatBufHandle : SafeHandle
+{
+	public sealed override bool IsInvalid
+		=> handle == nint.Zero;
+
+	protected StatBufHandle(bool ownsHandle): base(nint.Zero, ownsHandle)
+	{
+	}
 }
 
 public class StatBufUnownedHandle : StatBufHandle

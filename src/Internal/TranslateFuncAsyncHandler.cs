@@ -19,7 +19,7 @@ namespace GLib.Internal
 					string str_conv = str.ConvertToString();
 					var __result = managedCallback (str_conv, data);
 					this.gch.Free ();
-					return __result.GetHandle ();
+					return GLib.Internal.StringHelper.StringToPtrUtf8 (__result);
 				}catch(Exception e) {
 					GLib.Internal.UnhandledException.Raise(e);
 					throw;

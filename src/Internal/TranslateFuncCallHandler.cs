@@ -14,7 +14,7 @@ namespace GLib.Internal
 			NativeCallback = delegate(GLib.Internal.NonNullableUtf8StringHandle str, IntPtr data) {
 				try {
 					string str_conv = str.ConvertToString();
-					return managedCallback (str_conv, data).GetHandle ();
+					return GLib.Internal.StringHelper.StringToPtrUtf8 (managedCallback (str_conv, data));
 				} catch (Exception e) {
 					GLib.Internal.UnhandledException.Raise(e);
 					throw;

@@ -13,6 +13,17 @@ namespace GLib.Internal {
 			SetHandle (ptr);
 		}
 
+		// A tree owns its nodes: the handle neither copies nor frees one.
+		public static TreeNodeOwnedHandle FromUnowned(IntPtr ptr)
+		{
+			return new TreeNodeOwnedHandle(ptr);
+		}
+
+		protected override bool ReleaseHandle()
+		{
+			return true;
+		}
+
 #endregion
 	}
 }

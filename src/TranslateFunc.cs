@@ -1,0 +1,6 @@
+namespace GLib;
+
+/// <summary>
+/// Returns the translation of str.
+/// </summary>
+public delegate string TranslateFunc(string str, nint data);
