@@ -14,11 +14,15 @@ public sealed class GException : Exception
 	public int Code { get; }
 
 	public GException(ErrorOwnedHandle error)
-		: base(Marshal.PtrToStringUTF8(Marshal.PtrToStructure<ErrorData>(error.DangerousGetHandle()).Message))
+		: this(Marshal.PtrToStructure<ErrorData>(error.DangerousGetHandle()))
 	{
-		var data = Marshal.PtrToStructure<ErrorData>(error.DangerousGetHandle());
+		error.Dispose();
+	}
+
+	private GException(ErrorData data)
+		: base(Marshal.PtrToStringUTF8(data.Message))
+	{
 		Domain = data.Domain;
 		Code = data.Code;
-		error.Dispose();
 	}
 }

@@ -143,30 +143,15 @@ public abstract class StringHandle : SafeHandle, IEquatable<StringHandle>
 	// Getters and setters for the fields of the record.
 	public nint GetStr() => Read().Str;
 
-	public void SetStr(nint value)
-	{
-		var data = Read();
-		data.Str = value;
-		Marshal.StructureToPtr(data, handle, false);
-	}
+	public void SetStr(nint value) => Write(Read() with { Str = value });
 
 	public nuint GetLen() => Read().Len;
 
-	public void SetLen(nuint value)
-	{
-		var data = Read();
-		data.Len = value;
-		Marshal.StructureToPtr(data, handle, false);
-	}
+	public void SetLen(nuint value) => Write(Read() with { Len = value });
 
 	public nuint GetAllocatedLen() => Read().AllocatedLen;
 
-	public void SetAllocatedLen(nuint value)
-	{
-		var data = Read();
-		data.AllocatedLen = value;
-		Marshal.StructureToPtr(data, handle, false);
-	}
+	public void SetAllocatedLen(nuint value) => Write(Read() with { AllocatedLen = value });
 
 	private StringData Read()
 	{
@@ -174,6 +159,9 @@ public abstract class StringHandle : SafeHandle, IEquatable<StringHandle>
 			throw new InvalidOperationException("Handle is closed or invalid");
 		return Marshal.PtrToStructure<StringData>(handle);
 	}
+
+	private void Write(StringData data)
+		=> Marshal.StructureToPtr(data, handle, false);
 
 	public StringOwnedHandle OwnedCopy()
 		=> new(GObject.Internal.Functions.BoxedCopy(String.GetGType(), handle));
