@@ -90,29 +90,33 @@ public sealed class String : BoxedRecord, GObject.GTypeProvider, GObject.Instanc
     }
 
     /// <summary>
-    /// Mutators return a new wrapper over an owned copy of the returned pointer, which is the same
-    /// record, so the result compares equal to this instance.
+    /// Mutators edit this record in place and return this instance, as GLib returns the string it
+    /// was given, so calls can be chained.
     /// </summary>
     public String Append(string val)
     {
         using var val_ptr = NonNullableUtf8StringOwnedHandle.Create(val);
-        return new String(Internal.String.Append(Handle, val_ptr).OwnedCopy());
+        Internal.String.Append(Handle, val_ptr);
+        return this;
     }
 
     public String AppendC(sbyte c)
     {
-        return new String(Internal.String.AppendC(Handle, c).OwnedCopy());
+        Internal.String.AppendC(Handle, c);
+        return this;
     }
 
     public String AppendLen(string val, nint len)
     {
         using var val_ptr = NonNullableUtf8StringOwnedHandle.Create(val);
-        return new String(Internal.String.AppendLen(Handle, val_ptr, len).OwnedCopy());
+        Internal.String.AppendLen(Handle, val_ptr, len);
+        return this;
     }
 
     public String AppendUnichar(uint wc)
     {
-        return new String(Internal.String.AppendUnichar(Handle, wc).OwnedCopy());
+        Internal.String.AppendUnichar(Handle, wc);
+        return this;
     }
 
     [Version("2.16")]
@@ -120,7 +124,8 @@ public sealed class String : BoxedRecord, GObject.GTypeProvider, GObject.Instanc
     {
         using var unescaped_ptr = NonNullableUtf8StringOwnedHandle.Create(unescaped);
         using var reserved_chars_allowed_ptr = NonNullableUtf8StringOwnedHandle.Create(reservedCharsAllowed);
-        return new String(Internal.String.AppendUriEscaped(Handle, unescaped_ptr, reserved_chars_allowed_ptr, allowUtf8).OwnedCopy());
+        Internal.String.AppendUriEscaped(Handle, unescaped_ptr, reserved_chars_allowed_ptr, allowUtf8);
+        return this;
     }
 
     [Version("2.14")]
@@ -132,18 +137,21 @@ public sealed class String : BoxedRecord, GObject.GTypeProvider, GObject.Instanc
 
     public String AsciiDown()
     {
-        return new String(Internal.String.AsciiDown(Handle).OwnedCopy());
+        Internal.String.AsciiDown(Handle);
+        return this;
     }
 
     public String AsciiUp()
     {
-        return new String(Internal.String.AsciiUp(Handle).OwnedCopy());
+        Internal.String.AsciiUp(Handle);
+        return this;
     }
 
     public String Assign(string rval)
     {
         using var rval_ptr = NonNullableUtf8StringOwnedHandle.Create(rval);
-        return new String(Internal.String.Assign(Handle, rval_ptr).OwnedCopy());
+        Internal.String.Assign(Handle, rval_ptr);
+        return this;
     }
 
     [Version("2.86")]
@@ -154,7 +162,8 @@ public sealed class String : BoxedRecord, GObject.GTypeProvider, GObject.Instanc
 
     public String Down()
     {
-        return new String(Internal.String.Down(Handle).OwnedCopy());
+        Internal.String.Down(Handle);
+        return this;
     }
 
     public bool Equal(String v2)
@@ -164,7 +173,8 @@ public sealed class String : BoxedRecord, GObject.GTypeProvider, GObject.Instanc
 
     public String Erase(nint pos, nint len)
     {
-        return new String(Internal.String.Erase(Handle, pos, len).OwnedCopy());
+        Internal.String.Erase(Handle, pos, len);
+        return this;
     }
 
     /// <summary>
@@ -196,59 +206,69 @@ public sealed class String : BoxedRecord, GObject.GTypeProvider, GObject.Instanc
     public String Insert(nint pos, string val)
     {
         using var val_ptr = NonNullableUtf8StringOwnedHandle.Create(val);
-        return new String(Internal.String.Insert(Handle, pos, val_ptr).OwnedCopy());
+        Internal.String.Insert(Handle, pos, val_ptr);
+        return this;
     }
 
     public String InsertC(nint pos, sbyte c)
     {
-        return new String(Internal.String.InsertC(Handle, pos, c).OwnedCopy());
+        Internal.String.InsertC(Handle, pos, c);
+        return this;
     }
 
     public String InsertLen(nint pos, string val, nint len)
     {
         using var val_ptr = NonNullableUtf8StringOwnedHandle.Create(val);
-        return new String(Internal.String.InsertLen(Handle, pos, val_ptr, len).OwnedCopy());
+        Internal.String.InsertLen(Handle, pos, val_ptr, len);
+        return this;
     }
 
     public String InsertUnichar(nint pos, uint wc)
     {
-        return new String(Internal.String.InsertUnichar(Handle, pos, wc).OwnedCopy());
+        Internal.String.InsertUnichar(Handle, pos, wc);
+        return this;
     }
 
     [Version("2.14")]
     public String Overwrite(nuint pos, string val)
     {
         using var val_ptr = NonNullableUtf8StringOwnedHandle.Create(val);
-        return new String(Internal.String.Overwrite(Handle, pos, val_ptr).OwnedCopy());
+        Internal.String.Overwrite(Handle, pos, val_ptr);
+        return this;
     }
 
     [Version("2.14")]
     public String OverwriteLen(nuint pos, string val, nint len)
     {
         using var val_ptr = NonNullableUtf8StringOwnedHandle.Create(val);
-        return new String(Internal.String.OverwriteLen(Handle, pos, val_ptr, len).OwnedCopy());
+        Internal.String.OverwriteLen(Handle, pos, val_ptr, len);
+        return this;
     }
 
     public String Prepend(string val)
     {
         using var val_ptr = NonNullableUtf8StringOwnedHandle.Create(val);
-        return new String(Internal.String.Prepend(Handle, val_ptr).OwnedCopy());
+        Internal.String.Prepend(Handle, val_ptr);
+        return this;
     }
 
     public String PrependC(sbyte c)
     {
-        return new String(Internal.String.PrependC(Handle, c).OwnedCopy());
+        Internal.String.PrependC(Handle, c);
+        return this;
     }
 
     public String PrependLen(string val, nint len)
     {
         using var val_ptr = NonNullableUtf8StringOwnedHandle.Create(val);
-        return new String(Internal.String.PrependLen(Handle, val_ptr, len).OwnedCopy());
+        Internal.String.PrependLen(Handle, val_ptr, len);
+        return this;
     }
 
     public String PrependUnichar(uint wc)
     {
-        return new String(Internal.String.PrependUnichar(Handle, wc).OwnedCopy());
+        Internal.String.PrependUnichar(Handle, wc);
+        return this;
     }
 
     [Version("2.68")]
@@ -261,17 +281,20 @@ public sealed class String : BoxedRecord, GObject.GTypeProvider, GObject.Instanc
 
     public String SetSize(nuint len)
     {
-        return new String(Internal.String.SetSize(Handle, len).OwnedCopy());
+        Internal.String.SetSize(Handle, len);
+        return this;
     }
 
     public String Truncate(nuint len)
     {
-        return new String(Internal.String.Truncate(Handle, len).OwnedCopy());
+        Internal.String.Truncate(Handle, len);
+        return this;
     }
 
     public String Up()
     {
-        return new String(Internal.String.Up(Handle).OwnedCopy());
+        Internal.String.Up(Handle);
+        return this;
     }
 
     [Version("2.14")]

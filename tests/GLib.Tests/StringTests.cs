@@ -13,7 +13,7 @@ public class StringTests
     public void EditingAGString()
     {
         using var s = String.New("b");
-        s.Append("c").Dispose();
+        Assert.Equal(s, s.Append("c"));
         s.AppendC((sbyte)'d');
         s.AppendLen("efgh", 2);
         s.AppendUnichar('é');
@@ -50,6 +50,9 @@ public class StringTests
         Assert.Equal("A-BXC", t.Str);
         t.AsciiDown();
         Assert.Equal("a-bxc", t.Str);
+        Assert.Equal(t, t.Append("d").Append("e").Prepend(">"));
+        Assert.Equal(">a-bxcde", t.Str);
+        Assert.Equal("a-bxc", t.Erase(0, 1).Truncate(5).Str);
 
         Assert.Equal((nuint)2, String.NewLen("é", 2).Len);
         Assert.Equal("", String.SizedNew(64).Str);
