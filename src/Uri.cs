@@ -859,10 +859,10 @@ namespace GLib
         [Version("2.16")]
         public static string UnescapeSegment(string? escapedString, string? escapedStringEnd, string? illegalCharacters)
         {
-            var escapedStringMarshalled = GLib.Internal.NullableUtf8StringOwnedHandle.Create(escapedString);
-            // escapedStringEnd is marshalled as a separate native copy, not as a position inside
-            // escapedString.
-            var escapedStringEndMarshalled = GLib.Internal.NullableUtf8StringOwnedHandle.Create(escapedStringEnd);
+            // escapedStringEnd is the tail of escapedString where unescaping stops: only the head
+            // before it is passed, with a null end, so GLib reads it to its terminating nul.
+            var escapedStringMarshalled = GLib.Internal.NullableUtf8StringOwnedHandle.Create(escapedStringEnd is null ? escapedString : escapedString[..^escapedStringEnd.Length]);
+            var escapedStringEndMarshalled = GLib.Internal.NullableUtf8StringOwnedHandle.Create(null);
             var illegalCharactersMarshalled = GLib.Internal.NullableUtf8StringOwnedHandle.Create(illegalCharacters);
             var __result = Internal.Uri.UnescapeSegment(escapedStringMarshalled, escapedStringEndMarshalled, illegalCharactersMarshalled).ConvertToString();
             escapedStringMarshalled.Dispose();
@@ -1141,10 +1141,9 @@ namespace GLib
         /// a string representing `uri`.
         /// </returns>
         [Version("2.66")]
-        public string ToString()
+        public override string ToString()
         {
-            // This method is declared without override, so calls made through an object reference
-            // still use object.ToString.
+            // Overrides object.ToString, so printing or interpolating a Uri gives its URI text.
             var __result = Internal.Uri.ToString(Handle).ConvertToString();
             return __result;
         }

@@ -29,7 +29,7 @@ public class UriTests
         Assert.Equal("q=1", uri.GetQuery());
         Assert.Equal("top", uri.GetFragment());
         Assert.Equal(WithUser, uri.GetFlags());
-        Assert.Equal("https://alice:secret;auth=x@example.com:8080/a/b?q=1#top", uri.ToString());
+        Assert.Equal("https://alice:secret;auth=x@example.com:8080/a/b?q=1#top", $"{uri}");
         Assert.Equal("https://alice;auth=x@example.com:8080/a/b?q=1#top", uri.ToStringPartial(UriHideFlags.Password));
         using (var relative = uri.ParseRelative("../c", UriFlags.None))
             Assert.Equal("/c", relative.GetPath());
@@ -91,6 +91,7 @@ public class UriTests
         Assert.Equal("a b", Uri.UnescapeString("a%20b", null));
         Assert.Null(Uri.UnescapeString("a%2Fb", "/"));
         Assert.Equal("xAy", Uri.UnescapeSegment("x%41y", null, null));
+        Assert.Equal("abc ", Uri.UnescapeSegment("abc%20def%41", "def%41", null));
 
         var bytes = Uri.UnescapeBytes("a%00b", -1, null);
         var data = g_bytes_get_data(bytes.Handle.DangerousGetHandle(), out var size);
