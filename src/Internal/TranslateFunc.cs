@@ -3,7 +3,8 @@ using System.Runtime.InteropServices;
 namespace GLib.Internal;
 
 /// <summary>
-/// Returns a UTF-8 pointer to the translation of str.
+/// Takes str as a UTF-8 pointer, as native code can call it, and returns a UTF-8 pointer to its
+/// translation.
 /// </summary>
 [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-public delegate nint TranslateFunc(NonNullableUtf8StringHandle str, nint data);
+public delegate nint TranslateFunc(nint str, nint data);

@@ -14,9 +14,9 @@ namespace GLib.Internal
 		{
 			this.managedCallback = managed;
 			gch = GCHandle.Alloc (this);
-			NativeCallback = delegate(GLib.Internal.NonNullableUtf8StringHandle str, IntPtr data) {
+			NativeCallback = delegate(IntPtr str, IntPtr data) {
 				try {
-					string str_conv = str.ConvertToString();
+					string str_conv = new GLib.Internal.NonNullableUtf8StringUnownedHandle(str).ConvertToString();
 					var __result = managedCallback (str_conv, data);
 					this.gch.Free ();
 					return GLib.Internal.StringHelper.StringToPtrUtf8 (__result);

@@ -21,9 +21,9 @@ namespace GLib.Internal
 				return;
 			}
 			gch = GCHandle.Alloc (this);
-			NativeCallback = delegate(GLib.Internal.NonNullableUtf8StringHandle str, IntPtr data) {
+			NativeCallback = delegate(IntPtr str, IntPtr data) {
 				try {
-					string str_conv = str.ConvertToString();
+					string str_conv = new GLib.Internal.NonNullableUtf8StringUnownedHandle(str).ConvertToString();
 					return GLib.Internal.StringHelper.StringToPtrUtf8 (managedCallback (str_conv, data));
 				}catch(Exception e) {
 					GLib.Internal.UnhandledException.Raise(e);

@@ -31,6 +31,21 @@ public class TreesAndRecordsTests
     [DllImport("libglib-2.0.so.0")]
     static extern void g_relation_destroy(nint relation);
 
+    [DllImport("libglib-2.0.so.0")]
+    static extern nint g_option_context_new([MarshalAs(UnmanagedType.LPUTF8Str)] string parameterString);
+
+    [DllImport("libglib-2.0.so.0")]
+    static extern void g_option_context_set_summary(nint context, [MarshalAs(UnmanagedType.LPUTF8Str)] string summary);
+
+    [DllImport("libglib-2.0.so.0")]
+    static extern void g_option_context_set_translate_func(nint context, Internal.TranslateFunc func, nint data, nint destroyNotify);
+
+    [DllImport("libglib-2.0.so.0")]
+    static extern nint g_option_context_get_help(nint context, bool mainHelp, nint group);
+
+    [DllImport("libglib-2.0.so.0")]
+    static extern void g_option_context_free(nint context);
+
     static readonly CompareFunc ByKey = (a, b) => ((int)a).CompareTo((int)b);
 
     static int Key(TreeNodeHandle node) => (int)Internal.TreeNode.Key(node);
@@ -112,11 +127,22 @@ public class TreesAndRecordsTests
         foreach (var h in Handlers(translate, m => new TranslateFuncCallHandler(m).NativeCallback, m => new TranslateFuncAsyncHandler(m).NativeCallback, m => new TranslateFuncForeverHandler(m).NativeCallback, m => new TranslateFuncNotifiedHandler(m).NativeCallback))
             yield return ("translate", h, n =>
             {
-                using var text = NonNullableUtf8StringOwnedHandle.Create("grün");
-                var translated = ((Internal.TranslateFunc)n)(text, 0);
-                var result = Marshal.PtrToStringUTF8(translated);
-                GLib.Functions.Free(translated);
-                return result;
+                // A failing callback is called directly: its exception can't pass through GLib.
+                if (fail() is not null)
+                {
+                    using var text = NonNullableUtf8StringOwnedHandle.Create("grün");
+                    return ((Internal.TranslateFunc)n)(text.DangerousGetHandle(), 0);
+                }
+                // GLib translates the context's summary through the handler once per help text.
+                var context = g_option_context_new(null);
+                g_option_context_set_summary(context, "grün");
+                g_option_context_set_translate_func(context, (Internal.TranslateFunc)n, 0, 0);
+                var help = g_option_context_get_help(context, true, 0);
+                var result = Marshal.PtrToStringUTF8(help);
+                GLib.Functions.Free(help);
+                g_option_context_free(context);
+                GC.KeepAlive(n);
+                return result.Contains("\nGRÜN\n") ? "GRÜN" : result;
             });
         foreach (var h in Handlers(traverse, m => new TraverseFuncCallHandler(m).NativeCallback, m => new TraverseFuncAsyncHandler(m).NativeCallback, m => new TraverseFuncForeverHandler(m).NativeCallback, m => new TraverseFuncNotifiedHandler(m).NativeCallback))
             yield return ("traverse", h, n => ((Internal.TraverseFunc)n)(2, 3, 5));
