@@ -43,8 +43,7 @@ public sealed class StrvBuilder : BoxedRecord, GObject.GTypeProvider, GObject.In
 
     public void Addv(string[] value)
     {
-        // Unlike the other methods, this handle is not disposed here.
-        var value_ptr = Utf8StringArrayNullTerminatedOwnedHandle.Create(value);
+        using var value_ptr = Utf8StringArrayNullTerminatedOwnedHandle.Create(value);
         Internal.StrvBuilder.Addv(Handle, value_ptr);
     }
 

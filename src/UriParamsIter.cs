@@ -102,6 +102,8 @@ namespace GLib
         {
             // Advances the native iterator in place, so each call consumes one parameter.
             var __result = Internal.UriParamsIter.Next(Handle, out var attributeOut, out var valueOut, out var __error);
+            // The iterator points into paramsCopy, which must outlive the native call.
+            GC.KeepAlive(paramsCopy);
             // A malformed parameter raises a GException and the out values are not assigned.
             if (!__error.IsInvalid) throw new GLib.GException(__error);
             // Attribute and value are copied before their native handles are freed. When the

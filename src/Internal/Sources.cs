@@ -66,7 +66,7 @@ public class SourceManagedHandle : SourceOwnedHandle
 
 	protected override bool ReleaseHandle()
 	{
-		GObject.Internal.Functions.BoxedFree(Source.GetGType(), handle);
+		GLib.Functions.Free(handle);
 		return true;
 	}
 }

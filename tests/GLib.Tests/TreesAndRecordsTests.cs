@@ -46,6 +46,14 @@ public class TreesAndRecordsTests
     [DllImport("libglib-2.0.so.0")]
     static extern void g_option_context_free(nint context);
 
+    delegate void LogFunc(nint domain, int level, nint message, nint data);
+
+    [DllImport("libglib-2.0.so.0")]
+    static extern uint g_log_set_handler([MarshalAs(UnmanagedType.LPUTF8Str)] string domain, int levels, LogFunc func, nint data);
+
+    [DllImport("libglib-2.0.so.0")]
+    static extern void g_log_remove_handler([MarshalAs(UnmanagedType.LPUTF8Str)] string domain, uint id);
+
     static readonly CompareFunc ByKey = (a, b) => ((int)a).CompareTo((int)b);
 
     static int Key(TreeNodeHandle node) => (int)Internal.TreeNode.Key(node);
@@ -252,6 +260,15 @@ public class TreesAndRecordsTests
         }
         foreach (var source in wrapped)
             source.Handle.Dispose();
+
+        // A record this library allocated is freed as plain memory, not unref'd as a GSource.
+        var criticals = 0;
+        LogFunc count = (_, _, _, _) => criticals++;
+        var id = g_log_set_handler("GLib", 1 << 3, count, 0);
+        SourceManagedHandle.Create().Dispose();
+        g_log_remove_handler("GLib", id);
+        GC.KeepAlive(count);
+        Assert.Equal(0, criticals);
 
         var stacks = new[] { new GLib.TrashStack(TrashStackOwnedHandle.Create()), new GLib.TrashStack(TrashStackOwnedHandle.Create()) };
         stacks[0].Handle.SetNext(7);
