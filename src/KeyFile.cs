@@ -332,23 +332,17 @@ public sealed class KeyFile : BoxedRecord, GObject.GTypeProvider, GObject.Instan
 	[Version("2.6")]
 	public static KeyFile New()
 	{
-		var gInvokeReturnValue = GLib.Internal.KeyFile.New();
-
-		return new KeyFile((GLib.Internal.KeyFileOwnedHandle)gInvokeReturnValue);
+		return new KeyFile(GLib.Internal.KeyFile.New());
 	}
 
 	public static GObject.Type GetGType()
 	{
-		var gInvokeReturnValue = GLib.Internal.KeyFile.GetGType();
-
-		return gInvokeReturnValue;
+		return GLib.Internal.KeyFile.GetGType();
 	}
 
 	public static Quark ErrorQuark()
 	{
-		var gInvokeReturnValue = GLib.Internal.KeyFile.ErrorQuark();
-
-		return gInvokeReturnValue;
+		return GLib.Internal.KeyFile.ErrorQuark();
 	}
 
 	/// <summary>
@@ -476,11 +470,9 @@ public sealed class KeyFile : BoxedRecord, GObject.GTypeProvider, GObject.Instan
 		// The native length is written straight into the out parameter. The returned array comes
 		// from the null-terminated list, so its Length should match that value.
 		var nativeResult = GLib.Internal.KeyFile.GetGroups(Handle, out length);
-		var gInvokeReturnValue = nativeResult.ConvertToStringArray();
-
 		// A null array is reported as an exception. An empty key file is expected to give an empty
 		// array, not null.
-		return gInvokeReturnValue ?? throw new global::System.Exception("Unexpected null value");
+		return nativeResult.ConvertToStringArray() ?? throw new global::System.Exception("Unexpected null value");
 	}
 
 	/// <summary>
@@ -555,9 +547,7 @@ public sealed class KeyFile : BoxedRecord, GObject.GTypeProvider, GObject.Instan
 		{
 			throw new GLib.GException(gLibErrorNativeOwned);
 		}
-		var gInvokeReturnValue = nativeResult.ConvertToStringArray();
-
-		return gInvokeReturnValue ?? throw new global::System.Exception("Unexpected null value");
+		return nativeResult.ConvertToStringArray() ?? throw new global::System.Exception("Unexpected null value");
 	}
 
 	/// <summary>
@@ -633,9 +623,7 @@ public sealed class KeyFile : BoxedRecord, GObject.GTypeProvider, GObject.Instan
 		{
 			throw new GLib.GException(gLibErrorNativeOwned);
 		}
-		var gInvokeReturnValue = nativeResult.ConvertToStringArray();
-
-		return gInvokeReturnValue ?? throw new global::System.Exception("Unexpected null value");
+		return nativeResult.ConvertToStringArray() ?? throw new global::System.Exception("Unexpected null value");
 	}
 
 	/// <summary>
@@ -649,9 +637,7 @@ public sealed class KeyFile : BoxedRecord, GObject.GTypeProvider, GObject.Instan
 		// No error is possible here. A key file with no groups loaded may have no start group, so
 		// the result can be null.
 		var nativeResult = GLib.Internal.KeyFile.GetStartGroup(Handle);
-		var gInvokeReturnValue = nativeResult.ConvertToString();
-
-		return gInvokeReturnValue;
+		return nativeResult.ConvertToString();
 	}
 
 	/// <summary>
@@ -706,9 +692,7 @@ public sealed class KeyFile : BoxedRecord, GObject.GTypeProvider, GObject.Instan
 		{
 			throw new GLib.GException(gLibErrorNativeOwned);
 		}
-		var gInvokeReturnValue = nativeResult.ConvertToStringArray();
-
-		return gInvokeReturnValue ?? throw new global::System.Exception("Unexpected null value");
+		return nativeResult.ConvertToStringArray() ?? throw new global::System.Exception("Unexpected null value");
 	}
 
 	/// <summary>
@@ -770,8 +754,7 @@ public sealed class KeyFile : BoxedRecord, GObject.GTypeProvider, GObject.Instan
 	public bool HasGroup(string groupName)
 	{
 		using var groupName_native = GLib.Internal.NonNullableUtf8StringOwnedHandle.Create(groupName);
-		var result = GLib.Internal.KeyFile.HasGroup(Handle, groupName_native);
-		return result;
+		return GLib.Internal.KeyFile.HasGroup(Handle, groupName_native);
 	}
 
 	/// <summary>
@@ -937,11 +920,9 @@ public sealed class KeyFile : BoxedRecord, GObject.GTypeProvider, GObject.Instan
 	[Version("2.32")]
 	public KeyFile Ref()
 	{
-		var gInvokeReturnValue = GLib.Internal.KeyFile.Ref(Handle);
-
 		// The native ref adds a reference that the new wrapper owns. The two wrappers share one
 		// native key file, and each must be disposed on its own.
-		return new KeyFile((GLib.Internal.KeyFileOwnedHandle)gInvokeReturnValue);
+		return new KeyFile(GLib.Internal.KeyFile.Ref(Handle));
 	}
 
 	/// <summary>
@@ -1328,9 +1309,7 @@ public sealed class KeyFile : BoxedRecord, GObject.GTypeProvider, GObject.Instan
 		{
 			throw new GLib.GException(gLibErrorNativeOwned);
 		}
-		var gInvokeReturnValue = nativeResult.ConvertToString();
-
-		return gInvokeReturnValue;
+		return nativeResult.ConvertToString();
 	}
 
 	/// <summary>

@@ -42,7 +42,7 @@ namespace GLib
         /// Maps the native type id into the managed GObject.Type so the boxed URI can be recognised
         /// by the type system.
         /// </summary>
-        public static GObject.Type GetGType() => (GObject.Type)GLib.Internal.Uri.GetGType();
+        public static GObject.Type GetGType() => GLib.Internal.Uri.GetGType();
 
         /// <summary>
         /// Creates a new [struct@GLib.Uri] from the given components according
@@ -178,8 +178,7 @@ namespace GLib
         {
             // The native quark is converted to the managed Quark type, so callers can compare it
             // with the domain of a thrown GException.
-            var __result = Internal.Uri.ErrorQuark();
-            return (GLib.Quark)__result;
+            return Internal.Uri.ErrorQuark();
         }
 
         /// <summary>
@@ -914,8 +913,7 @@ namespace GLib
         {
             // Auth params come from the wrapped handle. Without the has-auth-params flag at
             // construction the native value is null.
-            var __result = Internal.Uri.GetAuthParams(Handle).ConvertToString();
-            return __result;
+            return Internal.Uri.GetAuthParams(Handle).ConvertToString();
         }
 
         /// <summary>
@@ -929,8 +927,7 @@ namespace GLib
         {
             // The flags returned are exactly those the URI was built or parsed with. They decide
             // whether the string getters return encoded text.
-            var __result = Internal.Uri.GetFlags(Handle);
-            return __result;
+            return Internal.Uri.GetFlags(Handle);
         }
 
         /// <summary>
@@ -945,8 +942,7 @@ namespace GLib
         {
             // Each getter copies the component into a managed string and does not free the native
             // one, which stays owned by the URI.
-            var __result = Internal.Uri.GetFragment(Handle).ConvertToString();
-            return __result;
+            return Internal.Uri.GetFragment(Handle).ConvertToString();
         }
 
         /// <summary>
@@ -973,8 +969,7 @@ namespace GLib
         {
             // An IPv6 literal comes back without its brackets, so it cannot be pasted into a URI
             // string unchanged.
-            var __result = Internal.Uri.GetHost(Handle).ConvertToString();
-            return __result;
+            return Internal.Uri.GetHost(Handle).ConvertToString();
         }
 
         /// <summary>
@@ -987,8 +982,7 @@ namespace GLib
         [Version("2.66")]
         public string GetPassword()
         {
-            var __result = Internal.Uri.GetPassword(Handle).ConvertToString();
-            return __result;
+            return Internal.Uri.GetPassword(Handle).ConvertToString();
         }
 
         /// <summary>
@@ -1001,8 +995,7 @@ namespace GLib
         [Version("2.66")]
         public string GetPath()
         {
-            var __result = Internal.Uri.GetPath(Handle).ConvertToString();
-            return __result;
+            return Internal.Uri.GetPath(Handle).ConvertToString();
         }
 
         /// <summary>
@@ -1016,8 +1009,7 @@ namespace GLib
         {
             // -1 means no port was given. Any other value is the explicit port, not a scheme
             // default.
-            var __result = Internal.Uri.GetPort(Handle);
-            return __result;
+            return Internal.Uri.GetPort(Handle);
         }
 
         /// <summary>
@@ -1030,8 +1022,7 @@ namespace GLib
         [Version("2.66")]
         public string? GetQuery()
         {
-            var __result = Internal.Uri.GetQuery(Handle).ConvertToString();
-            return __result;
+            return Internal.Uri.GetQuery(Handle).ConvertToString();
         }
 
         /// <summary>
@@ -1046,8 +1037,7 @@ namespace GLib
         {
             // The scheme is always lowercase whatever the input case, so it can be compared
             // directly with lowercase literals.
-            var __result = Internal.Uri.GetScheme(Handle).ConvertToString();
-            return __result;
+            return Internal.Uri.GetScheme(Handle).ConvertToString();
         }
 
         /// <summary>
@@ -1065,8 +1055,7 @@ namespace GLib
         {
             // Without the has-password or has-auth-params flags this gives the same value as
             // GetUserinfo.
-            var __result = Internal.Uri.GetUser(Handle).ConvertToString();
-            return __result;
+            return Internal.Uri.GetUser(Handle).ConvertToString();
         }
 
         /// <summary>
@@ -1079,8 +1068,7 @@ namespace GLib
         [Version("2.66")]
         public string GetUserinfo()
         {
-            var __result = Internal.Uri.GetUserinfo(Handle).ConvertToString();
-            return __result;
+            return Internal.Uri.GetUserinfo(Handle).ConvertToString();
         }
 
         /// <summary>
@@ -1144,8 +1132,7 @@ namespace GLib
         public override string ToString()
         {
             // Overrides object.ToString, so printing or interpolating a Uri gives its URI text.
-            var __result = Internal.Uri.ToString(Handle).ConvertToString();
-            return __result;
+            return Internal.Uri.ToString(Handle).ConvertToString();
         }
 
         /// <summary>
@@ -1165,8 +1152,7 @@ namespace GLib
         {
             // The hide flags only leave parts out of the output string. The URI itself is
             // unchanged.
-            var __result = Internal.Uri.ToStringPartial(Handle, flags).ConvertToString();
-            return __result;
+            return Internal.Uri.ToStringPartial(Handle, flags).ConvertToString();
         }
 
         /// <summary>
@@ -1198,7 +1184,7 @@ namespace GLib
 
             // Two wrappers are equal when their handles compare equal, which can hold for distinct
             // wrappers around the same native URI.
-            return Handle.Equals((GLib.Internal.UriHandle)other.Handle);
+            return Handle.Equals(other.Handle);
         }
 
         public override bool Equals(object obj)

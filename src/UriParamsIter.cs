@@ -125,7 +125,7 @@ namespace GLib
 
             // Equality compares native handles, so two wrappers around the same iterator memory
             // are equal.
-            return Handle.Equals((GLib.Internal.UriParamsIterHandle)other.Handle);
+            return Handle.Equals(other.Handle);
         }
 
         public override bool Equals(object obj)
