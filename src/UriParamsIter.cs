@@ -68,14 +68,14 @@ namespace GLib
         [Version("2.66")]
         public void Init(string @params, nint length, string separators, GLib.UriParamsFlags flags)
         {
-            var __mem1 = GLib.Internal.NonNullableUtf8StringOwnedHandle.Create(@params);
-            var __mem2 = GLib.Internal.NonNullableUtf8StringOwnedHandle.Create(separators);
+            var paramsMarshalled = GLib.Internal.NonNullableUtf8StringOwnedHandle.Create(@params);
+            var separatorsMarshalled = GLib.Internal.NonNullableUtf8StringOwnedHandle.Create(separators);
             // Init resets the iterator to the start of params. length -1 means up to the nul
             // terminator, and separators is a set of bytes. The iterator keeps pointers into the
             // native copy of params, so that copy lives as long as this wrapper.
-            Internal.UriParamsIter.Init(Handle, __mem1, length, __mem2, flags);
-            paramsCopy = __mem1;
-            __mem2.Dispose();
+            Internal.UriParamsIter.Init(Handle, paramsMarshalled, length, separatorsMarshalled, flags);
+            paramsCopy = paramsMarshalled;
+            separatorsMarshalled.Dispose();
         }
 
         /// <summary>
