@@ -1109,8 +1109,7 @@ namespace GLib
         {
             // The extra native reference is placed in a new wrapper with its own owned handle, so
             // disposing either wrapper leaves the other usable.
-            var __result = Internal.Uri.Ref(Handle);
-            return new GLib.Uri(__result);
+            return new GLib.Uri(Internal.Uri.Ref(Handle));
         }
 
         /// <summary>
